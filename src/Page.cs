@@ -831,7 +831,7 @@ namespace Britetec{
                     page.Delete(recursive, onCache);
                 }
             }
-			this.Delete();
+			this.Delete(onCache);
 		}
 
         public void Delete(bool recursive, bool onCache, bool deleteMeta)
@@ -1069,6 +1069,11 @@ namespace Britetec{
 		
 		public void Delete() {
             this.Delete(true);
+		}
+
+		public void Delete(bool onCache) {
+			this.Delete(_db.DataProvider);
+			if (onCache) Cache.RemoveAll(p => p.Id == this.Id);
 		}
                 
         public static void Delete(Expression<Func<Page, bool>> expression) {

@@ -490,6 +490,11 @@ namespace Britetec {
         public void Delete() {
             this.Delete(true);
         }
+
+        public void Delete(bool onCache) {
+            this.Delete(_db.DataProvider);
+            if (onCache) Cache.RemoveAll(p => p.Id == this.Id);
+        }
         
         public void Load(IDataReader rdr){
             Load(rdr, true);
@@ -516,6 +521,12 @@ namespace Britetec {
 		#endregion
 		
 		#region Cache, OnSave, OnCreated, OnLoaded, OnChanged
+		partial void OnCreated();
+		partial void OnLoaded();
+		partial void OnSaving();
+		partial void OnSaved();
+		partial void OnDeleted();
+
 		public static List<PageComment> Cache {
 		    get {
 		        // All comments load from the repository into one shared list on first access and

@@ -498,6 +498,10 @@ namespace Britetec{
 		public void Delete() {
 			this.Delete(true);
 		}
+		public void Delete(bool onCache) {
+			this.Delete(_db.DataProvider);
+			if (onCache) Cache.RemoveAll(p => p.Id == this.Id);
+		}
 		public void Load(IDataReader rdr) {
 			this.Load(rdr, true);
 		}

@@ -401,6 +401,12 @@ namespace Britetec {
         {
             this.Delete(true);
         }
+
+        public void Delete(bool onCache)
+        {
+            this.Delete(_db.DataProvider);
+            if (onCache) Cache.RemoveAll(p => p.Id == this.Id);
+        }
         
         public void Load(IDataReader rdr) {
            Load(rdr,true);

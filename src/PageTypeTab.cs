@@ -321,6 +321,10 @@ namespace Britetec {
 		public void Delete() {
 			this.Delete(true);
 		}
+		public void Delete(bool onCache) {
+			this.Delete(_db.DataProvider);
+			if (onCache) Cache.RemoveAll(p => p.Id == this.Id);
+		}
 		#endregion
 		#region Load/Read Mehods
 		public void Load(IDataReader rdr){Load(rdr,true);}
@@ -343,6 +347,11 @@ namespace Britetec {
 		#endregion
 		#region ToString override
 		#endregion
+		partial void OnCreated();
+		partial void OnLoaded();
+		partial void OnSaved();
+		partial void OnUpdating();
+		partial void OnUpdated();
 		#region Cache
 		public static List<PageTypeTab> Cache {
 			get {

@@ -279,6 +279,7 @@ public class SeltaLixDB:IQuerySurface {
             DataProvider.Schema.Tables.Add(new AllowPageTypesTable(DataProvider));
             DataProvider.Schema.Tables.Add(new PageTypeTemplatesTable(DataProvider));
             DataProvider.Schema.Tables.Add(new PageChildrensTable(DataProvider));
+            DataProvider.Schema.Tables.Add(new UsersTable(DataProvider));
         }
     }
     

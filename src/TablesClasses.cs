@@ -812,6 +812,372 @@ namespace Britetec
         }
     }
 
+    /// <summary>
+    /// Strongly-typed collection for the PageMetaDefault class.
+    /// </summary>
+    public class PageMetaDefaultsTable: SubSonic.Schema.DatabaseTable {
+        
+        /// <summary>
+        /// Join of a page type to the meta values its pages take by default; TabId places one on a tab.
+        /// </summary>
+        public PageMetaDefaultsTable(SubSonic.DataProviders.IDataProvider provider):base("tblPageMetaDefaults" ,provider){
+            ClassName = "PageMetaDefault";
+            SchemaName = "dbo";
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("Id", this) {
+                IsPrimaryKey = true, DataType = System.Data.DbType.Int32, IsNullable = false, AutoIncrement = true, IsForeignKey = false, MaxLength = 0
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("Name", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.String, IsNullable = false, AutoIncrement = false, IsForeignKey = false, MaxLength = 255
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("DisplayName", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.String, IsNullable = true, AutoIncrement = false, IsForeignKey = false, MaxLength = 255
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("Value", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.String, IsNullable = true, AutoIncrement = false, IsForeignKey = false, MaxLength = -1
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("Description", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.String, IsNullable = true, AutoIncrement = false, IsForeignKey = false, MaxLength = -1
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("PageTypeId", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.Int32, IsNullable = true, AutoIncrement = false, IsForeignKey = true, MaxLength = 0
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("DataTypeId", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.Int32, IsNullable = false, AutoIncrement = false, IsForeignKey = true, MaxLength = 0
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("ListItems", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.String, IsNullable = true, AutoIncrement = false, IsForeignKey = false, MaxLength = -1
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("Position", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.Int32, IsNullable = false, AutoIncrement = false, IsForeignKey = false, MaxLength = 0
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("TabId", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.Int32, IsNullable = true, AutoIncrement = false, IsForeignKey = true, MaxLength = 0
+            });
+        }
+    }
+
+    /// <summary>
+    /// Strongly-typed collection for the PageMetum class.
+    /// </summary>
+    public class PageMetaTable: SubSonic.Schema.DatabaseTable {
+        
+        /// <summary>
+        /// The meta values of each page; PageMetaDefaultId links a value to its type's default.
+        /// </summary>
+        public PageMetaTable(SubSonic.DataProviders.IDataProvider provider):base("tblPageMeta" ,provider){
+            ClassName = "PageMetum";
+            SchemaName = "dbo";
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("Id", this) {
+                IsPrimaryKey = true, DataType = System.Data.DbType.Int32, IsNullable = false, AutoIncrement = true, IsForeignKey = false, MaxLength = 0
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("PageId", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.Int32, IsNullable = false, AutoIncrement = false, IsForeignKey = true, MaxLength = 0
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("DisplayName", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.String, IsNullable = true, AutoIncrement = false, IsForeignKey = false, MaxLength = 255
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("Name", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.String, IsNullable = false, AutoIncrement = false, IsForeignKey = false, MaxLength = 255
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("Value", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.String, IsNullable = true, AutoIncrement = false, IsForeignKey = false, MaxLength = -1
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("DataTypeId", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.Int32, IsNullable = false, AutoIncrement = false, IsForeignKey = true, MaxLength = 0
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("Description", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.String, IsNullable = true, AutoIncrement = false, IsForeignKey = false, MaxLength = -1
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("PageMetaDefaultId", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.Int32, IsNullable = true, AutoIncrement = false, IsForeignKey = true, MaxLength = 0
+            });
+        }
+    }
+
+    /// <summary>
+    /// Strongly-typed collection for the PageType class.
+    /// </summary>
+    public class PageTypesTable: SubSonic.Schema.DatabaseTable {
+        
+        /// <summary>
+        /// The kinds of page; DefaultTemplateId is the template a new page of the type gets.
+        /// </summary>
+        public PageTypesTable(SubSonic.DataProviders.IDataProvider provider):base("tblPageTypes" ,provider){
+            ClassName = "PageType";
+            SchemaName = "dbo";
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("Id", this) {
+                IsPrimaryKey = true, DataType = System.Data.DbType.Int32, IsNullable = false, AutoIncrement = true, IsForeignKey = false, MaxLength = 0
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("Name", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.String, IsNullable = false, AutoIncrement = false, IsForeignKey = false, MaxLength = 255
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("DefaultTemplateId", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.Int32, IsNullable = true, AutoIncrement = false, IsForeignKey = true, MaxLength = 0
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("IconUrl", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.String, IsNullable = true, AutoIncrement = false, IsForeignKey = false, MaxLength = -1
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("EditorType", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.String, IsNullable = true, AutoIncrement = false, IsForeignKey = false, MaxLength = 255
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("MainTabs", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.Int32, IsNullable = true, AutoIncrement = false, IsForeignKey = true, MaxLength = 0
+            });
+        }
+    }
+
+    /// <summary>
+    /// Strongly-typed collection for the PageTypeTab class.
+    /// </summary>
+    public class PageTypeTabsTable: SubSonic.Schema.DatabaseTable {
+        
+        /// <summary>
+        /// The editor tabs of a page type, in Position order.
+        /// </summary>
+        public PageTypeTabsTable(SubSonic.DataProviders.IDataProvider provider):base("tblPageTypeTabs" ,provider){
+            ClassName = "PageTypeTab";
+            SchemaName = "dbo";
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("Id", this) {
+                IsPrimaryKey = true, DataType = System.Data.DbType.Int32, IsNullable = false, AutoIncrement = true, IsForeignKey = false, MaxLength = 0
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("PageTypeId", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.Int32, IsNullable = false, AutoIncrement = false, IsForeignKey = true, MaxLength = 0
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("Name", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.String, IsNullable = false, AutoIncrement = false, IsForeignKey = false, MaxLength = 255
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("Position", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.Int32, IsNullable = false, AutoIncrement = false, IsForeignKey = false, MaxLength = 0
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("ViewName", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.String, IsNullable = true, AutoIncrement = false, IsForeignKey = false, MaxLength = 255
+            });
+        }
+    }
+
+    /// <summary>
+    /// Strongly-typed collection for the DynamicDataType class.
+    /// </summary>
+    public class DynamicDataTypesTable: SubSonic.Schema.DatabaseTable {
+        
+        /// <summary>
+        /// The data types a meta value can hold, found by name.
+        /// </summary>
+        public DynamicDataTypesTable(SubSonic.DataProviders.IDataProvider provider):base("tblDynamicDataTypes" ,provider){
+            ClassName = "DynamicDataType";
+            SchemaName = "dbo";
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("Id", this) {
+                IsPrimaryKey = true, DataType = System.Data.DbType.Int32, IsNullable = false, AutoIncrement = true, IsForeignKey = false, MaxLength = 0
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("Name", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.String, IsNullable = false, AutoIncrement = false, IsForeignKey = false, MaxLength = 255
+            });
+        }
+    }
+
+    /// <summary>
+    /// Strongly-typed collection for the Page class.
+    /// </summary>
+    public class PagesTable: SubSonic.Schema.DatabaseTable {
+        
+        /// <summary>
+        /// The pages of the site; ParentId makes the page tree and IsDeleted marks a deleted page.
+        /// </summary>
+        public PagesTable(SubSonic.DataProviders.IDataProvider provider):base("tblPages" ,provider){
+            ClassName = "Page";
+            SchemaName = "dbo";
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("Id", this) {
+                IsPrimaryKey = true, DataType = System.Data.DbType.Int32, IsNullable = false, AutoIncrement = true, IsForeignKey = false, MaxLength = 0
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("Title", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.String, IsNullable = false, AutoIncrement = false, IsForeignKey = false, MaxLength = 255
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("Excerpt", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.String, IsNullable = true, AutoIncrement = false, IsForeignKey = false, MaxLength = -1
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("Body", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.String, IsNullable = true, AutoIncrement = false, IsForeignKey = false, MaxLength = -1
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("ParentId", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.Int32, IsNullable = true, AutoIncrement = false, IsForeignKey = true, MaxLength = 0
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("UrlRewrite", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.String, IsNullable = false, AutoIncrement = false, IsForeignKey = false, MaxLength = 255
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("AuthorId", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.Int32, IsNullable = false, AutoIncrement = false, IsForeignKey = true, MaxLength = 0
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("PageTypeId", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.Int32, IsNullable = false, AutoIncrement = false, IsForeignKey = true, MaxLength = 0
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("DateCreated", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.DateTime, IsNullable = false, AutoIncrement = false, IsForeignKey = false, MaxLength = 0
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("PositionValue", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.Int32, IsNullable = false, AutoIncrement = false, IsForeignKey = false, MaxLength = 0
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("FeaturedImage", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.String, IsNullable = true, AutoIncrement = false, IsForeignKey = false, MaxLength = -1
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("IsDeleted", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.Boolean, IsNullable = false, AutoIncrement = false, IsForeignKey = false, MaxLength = 0
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("DefaultLangPageId", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.Int32, IsNullable = true, AutoIncrement = false, IsForeignKey = true, MaxLength = 0
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("LangId", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.Int32, IsNullable = true, AutoIncrement = false, IsForeignKey = true, MaxLength = 0
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("PageTemplateId", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.Int32, IsNullable = true, AutoIncrement = false, IsForeignKey = true, MaxLength = 0
+            });
+        }
+    }
+
+    /// <summary>
+    /// Strongly-typed collection for the PageTemplate class.
+    /// </summary>
+    public class PageTemplatesTable: SubSonic.Schema.DatabaseTable {
+        
+        /// <summary>
+        /// The templates a page can be shown with, found by name.
+        /// </summary>
+        public PageTemplatesTable(SubSonic.DataProviders.IDataProvider provider):base("tblPageTemplates" ,provider){
+            ClassName = "PageTemplate";
+            SchemaName = "dbo";
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("Id", this) {
+                IsPrimaryKey = true, DataType = System.Data.DbType.Int32, IsNullable = false, AutoIncrement = true, IsForeignKey = false, MaxLength = 0
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("Name", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.String, IsNullable = false, AutoIncrement = false, IsForeignKey = false, MaxLength = 255
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("Description", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.String, IsNullable = true, AutoIncrement = false, IsForeignKey = false, MaxLength = -1
+            });
+        }
+    }
+
+    /// <summary>
+    /// Strongly-typed collection for the PageComment class.
+    /// </summary>
+    public class PageCommentsTable: SubSonic.Schema.DatabaseTable {
+        
+        /// <summary>
+        /// The comments posted on pages.
+        /// </summary>
+        public PageCommentsTable(SubSonic.DataProviders.IDataProvider provider):base("tblPageComments" ,provider){
+            ClassName = "PageComment";
+            SchemaName = "dbo";
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("Id", this) {
+                IsPrimaryKey = true, DataType = System.Data.DbType.Int32, IsNullable = false, AutoIncrement = true, IsForeignKey = false, MaxLength = 0
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("Name", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.String, IsNullable = false, AutoIncrement = false, IsForeignKey = false, MaxLength = 255
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("Email", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.String, IsNullable = true, AutoIncrement = false, IsForeignKey = false, MaxLength = 255
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("Website", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.String, IsNullable = true, AutoIncrement = false, IsForeignKey = false, MaxLength = 255
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("Content", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.String, IsNullable = true, AutoIncrement = false, IsForeignKey = false, MaxLength = -1
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("PostedAt", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.DateTime, IsNullable = false, AutoIncrement = false, IsForeignKey = false, MaxLength = 0
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("PageId", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.Int32, IsNullable = false, AutoIncrement = false, IsForeignKey = true, MaxLength = 0
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("IsApproved", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.Boolean, IsNullable = false, AutoIncrement = false, IsForeignKey = false, MaxLength = 0
+            });
+        }
+    }
+
+    /// <summary>
+    /// Strongly-typed collection for the AllowPageType class.
+    /// </summary>
+    public class AllowPageTypesTable: SubSonic.Schema.DatabaseTable {
+        
+        /// <summary>
+        /// Join table naming the page types allowed as children of a page type.
+        /// </summary>
+        public AllowPageTypesTable(SubSonic.DataProviders.IDataProvider provider):base("tblAllowPageTypes" ,provider){
+            ClassName = "AllowPageType";
+            SchemaName = "dbo";
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("Id", this) {
+                IsPrimaryKey = true, DataType = System.Data.DbType.Int32, IsNullable = false, AutoIncrement = true, IsForeignKey = false, MaxLength = 0
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("ParentId", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.Int32, IsNullable = false, AutoIncrement = false, IsForeignKey = true, MaxLength = 0
+            });
+
+            Columns.Add(new SubSonic.Schema.DatabaseColumn("ChildrenId", this) {
+                IsPrimaryKey = false, DataType = System.Data.DbType.Int32, IsNullable = false, AutoIncrement = false, IsForeignKey = true, MaxLength = 0
+            });
+        }
+    }
+
 }
 
 #pragma warning restore 1591
