@@ -690,6 +690,7 @@ namespace Britetec{
                                 pro.Save();
 
                                 pageMetasList.Add(pro);
+                                meta_already_added = true;
                             }
                             else if (pro.PageMetaDefault.TabId == metaDef.TabId)
                             {
