@@ -60,6 +60,8 @@ namespace Cms.Tests
             domain.SetData(".appId", "cms-tests");
             domain.SetData(".hostingVirtualPath", "/");
             domain.SetData(".hostingInstallDir", dir);
+            // As ApplicationHost marks its domains, so that Mono reads the application's web.config.
+            domain.SetData(".:!MonoAspNetHostedApp!:.", "yes");
         }
 
         protected SiteTest(SiteDatabase db)
