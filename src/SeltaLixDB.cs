@@ -107,8 +107,8 @@ public class SeltaLixDB:IQuerySurface {
             if (conn.State == ConnectionState.Closed) conn.Open();
             using (var tran = conn.BeginTransaction()) {
                 foreach (var cmd in commands) {
-                    cmd.Transaction = tran;
                     cmd.Connection = conn;
+                    cmd.Transaction = tran;
                     cmd.ExecuteNonQuery();
                 }
                 // Commit happens only after every command succeeds. If any command throws, the
