@@ -154,7 +154,7 @@ namespace SubSonic.Query
         /// <summary>The bracketed name of a column of the table; any other name throws.</summary>
         protected string Column(string name)
         {
-            var column = Table.Columns.FirstOrDefault(c => c.Name.Equals(name, StringComparison.OrdinalIgnoreCase));
+            var column = Table.GetColumn(name);
             if (column == null) throw new ArgumentException(name + " is not a column of " + Table.Name);
             return "[" + column.Name + "]";
         }

@@ -125,7 +125,7 @@ namespace SubSonic.Repository
 
         public PagedList<T> GetPaged(string sortBy, int pageIndex, int pageSize)
         {
-            var column = GetTable().Columns.FirstOrDefault(c => c.Name.Equals(sortBy, StringComparison.OrdinalIgnoreCase));
+            var column = GetTable().GetColumn(sortBy);
             if (column == null) throw new ArgumentException(sortBy + " is not a column of " + GetTable().Name);
             var property = typeof(T).GetProperty(column.Name);
             return new PagedList<T>(_items.OrderBy(x => property.GetValue(x, null)).Skip(pageIndex * pageSize).Take(pageSize));

@@ -30,6 +30,7 @@ namespace SubSonic.Schema
         string SchemaName { get; }
         IList<IColumn> Columns { get; }
         IColumn PrimaryKey { get; }
+        IColumn GetColumn(string name);
     }
 
     /// <summary>The tables a provider knows; SeltaLixDB registers them.</summary>
