@@ -464,6 +464,7 @@ namespace Britetec {
             OnSaved();
             // Appends the saved record to the shared list, so the cache is loaded first here if it
             // was empty, and the new comment is visible to Get without a reload.
+            Cache.RemoveAll(p => p.Id == this.Id);
             Cache.Add(this);
         }
 

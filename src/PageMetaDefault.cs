@@ -474,9 +474,9 @@ namespace Britetec{
 			}
 			SetIsNew(false);
 			_isLoaded = true;
-			// Adds this instance to the shared cached list. Because Cache is read first, a cold
-			// cache is loaded from the store, which already holds the new row, and then gets this
-			// instance as well.
+			// Puts this instance in the shared cached list, in place of the copy of the new row that
+			// a cold cache loads from the store, so the row is listed once.
+			Cache.RemoveAll(p => p.Id == this.Id);
 			Cache.Add(this);
 		}
 		public void Save() {

@@ -449,6 +449,7 @@ namespace Britetec
             }
             SetIsNew(false);
             _isLoaded = true;
+            Cache.RemoveAll(p => p.Id == this.Id);
             Cache.Add(this);
         }
  

@@ -373,7 +373,8 @@ namespace Britetec {
             _isLoaded=true;
 
             // The new row goes into the shared cache too, so GetbyName finds it without a reload;
-            // this read can also fill the cache, already containing the new row.
+            // a cold cache, filled by this read, gets this instance in place of its copy of the row.
+            Cache.RemoveAll(p => p.Id == this.Id);
             Cache.Add(this);
         } 
         

@@ -60,6 +60,7 @@ namespace Britetec
             }
             SetIsNew(false);
             _isLoaded = true;
+            Cache.RemoveAll(p => p.Id == this.Id);
             Cache.Add(this);
         }
 

@@ -304,6 +304,7 @@ namespace Britetec {
 			_isLoaded = true;
 			OnSaved();
 			// Appending to the cached list lets Get find the new row without a reload.
+			Cache.RemoveAll(p => p.Id == this.Id);
 			Cache.Add(this);
 		}
 		public void Save() {

@@ -46,6 +46,18 @@ namespace Cms.Tests
         }
 
         [Fact]
+        public void RecordsSavedWhileTheirCacheIsColdAreCachedOnce()
+        {
+            NewPageType("News Article");
+            var page = Page.NewPage("Hello World", null, "News Article");
+            EmptyCaches();
+            foreach (var name in new[] { "Ann", "Bob" })
+                new PageComment { PageId = page.Id, Name = name, Content = "Hi", PostedAt = DateTime.Now }.Save();
+
+            Assert.Equal(new[] { "Ann", "Bob" }, page.PageComments.Select(c => c.Name));
+        }
+
+        [Fact]
         public void DeletingWithoutOnCacheLeavesTheSubtreeCachedAsDeleted()
         {
             var type = NewPageType("Note");
