@@ -771,7 +771,7 @@ namespace Britetec{
 
 		public PageMetum GetMeta(string name) {
 			PageMetum pm = PageMetas.FirstOrDefault(pm2 => pm2.Name.Trim().ToLower() == name.Trim().ToLower());
-            if (String.IsNullOrEmpty(pm.Value)) {
+            if (pm != null && String.IsNullOrEmpty(pm.Value)) {
                 pm.Value = "";
             }
             return pm;
@@ -821,7 +821,7 @@ namespace Britetec{
 		public void EditMeta(string name, object value) {
 			PageMetum metum = PageMetas.FirstOrDefault(pm => pm.Name.ToLower().Trim() == name.ToLower().Trim());  
 			if(metum != null) {
-				metum.Value = value.ToString();
+				metum.Value = value == null ? "" : value.ToString();
 				metum.Save();
 			}
 		}
@@ -920,7 +920,7 @@ namespace Britetec{
         }
         
         public override bool Equals(object obj) {
-			if (obj.GetType() == typeof(Page)) {
+			if (obj != null && obj.GetType() == typeof(Page)) {
 				Page compare = (Page)obj;
 				return object.Equals(compare.KeyValue(), KeyValue());
 			} else {
@@ -1083,6 +1083,7 @@ namespace Britetec{
 			var list = query.GetAll().Where(expression).ToList();
             list.ForEach(x => x.IsDeleted = true);
             query.Update(list);
+            Cache.RemoveAll(p => list.Any(x => x.Id == p.Id));
         }
 		
 		#endregion
@@ -1091,23 +1092,28 @@ namespace Britetec{
 		public static void Destroy(System.Func<Page, bool> expression) {
 			var query = GetRepo();
 			query.Delete(expression);
+			Cache.RemoveAll(p => expression(p));
 		}
 		public static void Destroy(object key) {
 			var query = GetRepo();
 			query.Delete(key);
+			Cache.RemoveAll(p => p.Id == key.ChangeTypeTo<int>());
 		}
 
 		public static void Destroy(object key, IDataProvider provider) {
 			var query = GetRepo();
 			query.Delete(key, provider);
+			Cache.RemoveAll(p => p.Id == key.ChangeTypeTo<int>());
 		}
 
 		public void Destroy() {
 			_repo.Delete(KeyValue());
+			Cache.RemoveAll(p => p.Id == this.Id);
 		}
 
 		public void Destroy(IDataProvider provider) {
 			_repo.Delete(KeyValue(), provider);
+			Cache.RemoveAll(p => p.Id == this.Id);
 		}
 		#endregion 
 			
@@ -1124,6 +1130,7 @@ namespace Britetec{
 					SetIsLoaded(true);
 				} catch {
 					SetIsLoaded(false);
+					if (closeReader) rdr.Dispose();
 					throw;
 				}
 			} else {

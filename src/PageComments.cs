@@ -216,7 +216,7 @@ namespace Britetec {
         /// Two comments are equal when their Id values are equal, regardless of their other fields.
         /// </summary>
         public override bool Equals(object obj){
-			if(obj.GetType()==typeof(PageComment)){
+			if(obj!=null && obj.GetType()==typeof(PageComment)){
 				PageComment compareTo=(PageComment)obj;
 				return compareTo.KeyValue().Equals(this.KeyValue());
 			}else{
@@ -508,9 +508,9 @@ namespace Britetec {
                     rdr.Load(this);
                     SetIsNew(false);
                     SetIsLoaded(true);
-                    OnLoaded();
                 } catch {
                     SetIsLoaded(false);
+                    if(closeReader) rdr.Dispose();
                     throw;
                 }
             }else{

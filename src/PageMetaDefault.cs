@@ -195,7 +195,7 @@ namespace Britetec{
 		public override bool Equals(object obj) {
 			// Records are equal when their keys are equal. Two unsaved records with the default Id
 			// of 0 therefore compare equal.
-			if (obj.GetType() == typeof(PageMetaDefault)) {
+			if (obj != null && obj.GetType() == typeof(PageMetaDefault)) {
 				PageMetaDefault compareTo = (PageMetaDefault)obj;
 				return this.KeyValue().Equals(compareTo.KeyValue());
 			}
@@ -507,8 +507,8 @@ namespace Britetec{
 		}
 		public void Load(IDataReader rdr, bool closeReader) {
 			// Only the first row is read. If there is no row, the record is marked not loaded and
-			// keeps its new state. If mapping fails, the loaded flag is cleared before the
-			// exception is passed on.
+			// keeps its new state. If mapping fails, the loaded flag is cleared and the reader closed
+			// as for a read before the exception is passed on.
 			if (rdr.Read()) {
 				try {
 					rdr.Load<PageMetaDefault>(this);
@@ -517,6 +517,7 @@ namespace Britetec{
 				}
 				catch {
 					SetIsLoaded(false);
+					if (closeReader) rdr.Dispose();
 					throw;
 				}
 			}

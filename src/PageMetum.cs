@@ -156,7 +156,7 @@ namespace Britetec
             return this.DisplayName.ToString();
         }
         public override bool Equals(object obj){
-			if (obj.GetType() == typeof(PageMetum)) {
+			if (obj != null && obj.GetType() == typeof(PageMetum)) {
 				var compare = (PageMetum)obj;
 				return compare.KeyValue().Equals(KeyValue());
 			}
@@ -478,6 +478,7 @@ namespace Britetec
                     SetIsLoaded(true);                
                 } catch {
                     SetIsLoaded(false);
+                    if (closeReader) rdr.Dispose();
                     throw;
                 }                
             } else {
@@ -609,7 +610,7 @@ namespace Britetec
                 }
                 return null;
             }
-            set {this.Value = value.Value.ToShortDateString();}
+            set {this.Value = value.HasValue ? value.Value.ToString("d", new CultureInfo("en-US", true)) : "";}
         }        
         #endregion
     }

@@ -195,8 +195,7 @@ namespace Britetec {
                 
         public override bool Equals(object obj)
         {
-            // obj must not be null, since GetType is called on it before any check.
-            if(obj.GetType()==typeof(PageTemplate)){
+            if(obj!=null && obj.GetType()==typeof(PageTemplate)){
                var compare=(PageTemplate)obj;
                return compare.KeyValue().Equals(this.KeyValue());
             }else{
@@ -423,6 +422,7 @@ namespace Britetec {
                     SetIsLoaded(true);
                 } catch {
                     SetIsLoaded(false);
+                    if(closeReader) rdr.Dispose();
                     throw;
                 }
             } else {

@@ -115,6 +115,8 @@ namespace Britetec
                 catch
                 {
                     SetIsLoaded (false);
+                    if (closeReader)
+                        rdr.Dispose();
                     throw;
                 }
             }
@@ -396,7 +398,7 @@ namespace Britetec
         }
 		public override bool Equals(object obj)
 		{
-		  if(obj.GetType() == typeof(PageType))
+		  if(obj != null && obj.GetType() == typeof(PageType))
 		  {
 		     PageType compare = (PageType)obj;
 			  return object.Equals(compare.KeyValue(), this.KeyValue());

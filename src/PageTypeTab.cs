@@ -154,7 +154,7 @@ namespace Britetec {
 		public override bool Equals(object obj) {
 			// Two PageTypeTab instances are equal when their keys match, whatever their other
 			// columns hold.
-			if(obj.GetType()==typeof(PageTypeTab)) {
+			if(obj!=null && obj.GetType()==typeof(PageTypeTab)) {
 				PageTypeTab compare=(PageTypeTab)obj;
 				return object.Equals(compare.KeyValue(), this.KeyValue());
 			} else
@@ -311,10 +311,8 @@ namespace Britetec {
 			Save(_db.DataProvider);
 		}
 		public void Save(IDataProvider provider) {
-			// OnSaved runs here after Add has already raised it, so an insert raises OnSaved
-			// twice.
-			if (_isNew) Add(provider);else Update(provider);
-			OnSaved();
+			// Add raises OnSaved itself, so it is raised here after an update only.
+			if (_isNew) Add(provider);else {Update(provider);OnSaved();}
 		}
 		public void Delete(IDataProvider provider) {
 			_repo.Delete(KeyValue());
@@ -339,6 +337,7 @@ namespace Britetec {
 					SetIsLoaded(true);
 				} catch {
 					SetIsLoaded(false);
+					if (closeReader) rdr.Dispose();
 					throw;
 				}
 			}else SetIsLoaded(false);

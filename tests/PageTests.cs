@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using Britetec;
 using Xunit;
@@ -43,6 +44,11 @@ namespace Cms.Tests
 
             Page.Destroy(grandchild.Id);
             Assert.False(Page.Exists(p => p.Id == grandchild.Id));
+            Assert.Null(Page.Get(grandchild.Id));
+            Page.Destroy(p => p.Id == twin.Id);
+            Assert.Null(Page.Get(twin.Id));
+            Page.Get(parent.Id).Destroy();
+            Assert.Null(Page.Get(parent.Id));
         }
 
         [Fact]
@@ -78,6 +84,7 @@ namespace Cms.Tests
             var kept = Page.NewPage("Memo to keep", null, type.Id);
 
             Page.Delete(p => p.Title == "Memo to delete");
+            Assert.Null(Page.Get(memo.Id));
             EmptyCaches();
 
             Assert.True(Page.Get(memo.Id).IsDeleted);
@@ -108,6 +115,21 @@ namespace Cms.Tests
             page.EditMeta("Price", 12);
             EmptyCaches();
             Assert.Equal("12", Page.Get(page.Id).GetMeta(" price ").Value);
+            Assert.Null(page.GetMeta("Weight"));
+
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("en-GB");
+            try
+            {
+                var date = new PageMetum { DateTimeValue = new DateTime(2026, 3, 4) };
+                Assert.Equal(new DateTime(2026, 3, 4), date.DateTimeValue);
+                date.DateTimeValue = null;
+                Assert.Null(date.DateTimeValue);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]
