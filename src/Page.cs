@@ -1097,13 +1097,15 @@ namespace Britetec{
 		public static void Destroy(object key) {
 			var query = GetRepo();
 			query.Delete(key);
-			Cache.RemoveAll(p => p.Id == key.ChangeTypeTo<int>());
+			int id = key.ChangeTypeTo<int>();
+			Cache.RemoveAll(p => p.Id == id);
 		}
 
 		public static void Destroy(object key, IDataProvider provider) {
 			var query = GetRepo();
 			query.Delete(key, provider);
-			Cache.RemoveAll(p => p.Id == key.ChangeTypeTo<int>());
+			int id = key.ChangeTypeTo<int>();
+			Cache.RemoveAll(p => p.Id == id);
 		}
 
 		public void Destroy() {
