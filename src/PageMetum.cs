@@ -226,9 +226,6 @@ namespace Britetec
         }
         public void SetIsLoaded(bool isLoaded) {
             _isLoaded = isLoaded;
-			if (isLoaded) {
-            } 
-                
         }
         bool _isNew;
         public void SetIsNew(bool isNew) {

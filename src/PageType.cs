@@ -197,9 +197,6 @@ namespace Britetec
         public void SetIsLoaded(bool isLoaded) 
         {
             _isLoaded = isLoaded;
-            if (isLoaded)
-            {
-            }
         }
 
         public void SetIsNew(bool isNew) { _isNew = isNew; }
