@@ -611,8 +611,7 @@ namespace Britetec{
 		public User Author
 		{
 			get {
-                User result = User.SingleOrDefault(u => u.Id == this.AuthorId);
-                return result;
+                return User.SingleOrDefault(u => u.Id == this.AuthorId);
 			}
 		}
 
@@ -811,7 +810,7 @@ namespace Britetec{
 			AddMeta(
 				name, 
 				"", 
-				value as object, 
+				value, 
 				DynamicDataType.Get(p => p.Name.ToLower() == "string").Id,
 				"",
                 null

@@ -222,12 +222,8 @@ namespace Britetec{
 		[System.Web.Script.Serialization.ScriptIgnore]
 		public List<PageMetum> PageMeta {
 			get {
-				return PageMetum.Cache.FindAll(p => {
-					var fk = p.PageMetaDefaultId;
-					var pk = this._Id;
-					// The fk != null check skips page values that have no default assigned.
-					return fk == pk && fk != null;
-				}).ToList();
+				// The null check skips page values that have no default assigned.
+				return PageMetum.Cache.FindAll(p => p.PageMetaDefaultId == this._Id && p.PageMetaDefaultId != null).ToList();
 			}
 		}
 		#endregion
@@ -236,23 +232,15 @@ namespace Britetec{
 		[System.Web.Script.Serialization.ScriptIgnore]
 		public List<PageType> PageTypes {
 			get {
-				return PageType.Cache.FindAll(p => {
-					var x = p.Id;
-					var n = this._PageTypeId;
-					// A null PageTypeId matches nothing, so the list is empty.
-					return x == n && n != null;
-				}).ToList();
+				// A null PageTypeId matches nothing, so the list is empty.
+				return PageType.Cache.FindAll(p => p.Id == this._PageTypeId && this._PageTypeId != null).ToList();
 			}
 		}
 		
 		[System.Web.Script.Serialization.ScriptIgnore]
 		public List<PageTypeTab> PageTypeTabs {
 			get {
-				return PageTypeTab.Cache.FindAll(p => {
-					var x = p.Id;
-					var n = this._TabId;
-					return x == n && n != null;
-				}).ToList();
+				return PageTypeTab.Cache.FindAll(p => p.Id == this._TabId && this._TabId != null).ToList();
 			}
 		}
 		

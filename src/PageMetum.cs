@@ -430,8 +430,7 @@ namespace Britetec
         public void Add()  { Add(_db.DataProvider); }
         #endregion
         public static PageMetum Get(int pk) {
-			int _pk = pk;
-			return Get(delegate (PageMetum p) { return p.Id == _pk; });
+			return Get(delegate (PageMetum p) { return p.Id == pk; });
 		}
 		public static PageMetum Get(Func<PageMetum, bool> expression) {
 			return Cache.FirstOrDefault(expression);

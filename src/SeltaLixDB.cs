@@ -175,16 +175,14 @@ public class SeltaLixDB:IQuerySurface {
     /// on the query.
     /// </summary>
     public SqlQuery Delete<T>(Expression<Func<T, bool>> column) where T : new() {
-    	var exp = column as LambdaExpression;
         SqlQuery q=new Delete<T>(Provider);
         q = q.From<T>();
-        q.Constraints = exp.ParseConstraints().ToList();
+        q.Constraints = column.ParseConstraints().ToList();
         return q;
     }
    
     public SqlQuery Max<T>(Expression<Func<T, object>> column){
-        var expression=column as LambdaExpression;
-        var colName = expression.ParseObjectValue();
+        var colName = column.ParseObjectValue();
         var tableName = typeof(T).Name;
         // The table is looked up by the CLR type name of T. A type with no matching table makes
         // FindTable return null, and reading Name then throws. The same holds for the other
@@ -194,16 +192,14 @@ public class SeltaLixDB:IQuerySurface {
     }
     
     public SqlQuery Min<T>(Expression<Func<T, object>> column){
-        var expression=column as LambdaExpression;
-        var colName = expression.ParseObjectValue();
+        var colName = column.ParseObjectValue();
         var tableName = typeof(T).Name;
         var tableWithSchema = Provider.FindTable(tableName).Name;
         return new Select(Provider, new Aggregate(colName, AggregateFunction.Min)).From(tableWithSchema);
     }
 
     public SqlQuery Sum<T>(Expression<Func<T, object>> column){
-        var expression=column as LambdaExpression;
-        var colName = expression.ParseObjectValue();
+        var colName = column.ParseObjectValue();
         var tableName = typeof(T).Name;
         var tableWithSchema = Provider.FindTable(tableName).Name;
         return new Select(Provider, new Aggregate(colName, AggregateFunction.Sum)).From(tableWithSchema);
@@ -211,8 +207,7 @@ public class SeltaLixDB:IQuerySurface {
     }
     
     public SqlQuery Avg<T>(Expression<Func<T, object>> column){
-        var expression=column as LambdaExpression;
-        var colName = expression.ParseObjectValue();
+        var colName = column.ParseObjectValue();
         var tableName = typeof(T).Name;
         var tableWithSchema = Provider.FindTable(tableName).Name;
         return new Select(Provider, new Aggregate(colName, AggregateFunction.Avg)).From(tableWithSchema);
@@ -220,24 +215,21 @@ public class SeltaLixDB:IQuerySurface {
 
    
     public SqlQuery Count<T>(Expression<Func<T, object>> column){
-        var expression=column as LambdaExpression;
-        var colName = expression.ParseObjectValue();
+        var colName = column.ParseObjectValue();
         var tableName = typeof(T).Name;
         var tableWithSchema = Provider.FindTable(tableName).Name;
         return new Select(Provider, new Aggregate(colName, AggregateFunction.Count)).From(tableWithSchema);
     }
 
     public SqlQuery Variance<T>(Expression<Func<T, object>> column){
-        var expression=column as LambdaExpression;
-        var colName = expression.ParseObjectValue();
+        var colName = column.ParseObjectValue();
         var tableName = typeof(T).Name;
         var tableWithSchema = Provider.FindTable(tableName).Name;
         return new Select(Provider, new Aggregate(colName, AggregateFunction.Var)).From(tableWithSchema);
     }
     
     public SqlQuery StandardDeviation<T>(Expression<Func<T, object>> column){
-        var expression=column as LambdaExpression;
-        var colName = expression.ParseObjectValue();
+        var colName = column.ParseObjectValue();
         var tableName = typeof(T).Name;
         var tableWithSchema = Provider.FindTable(tableName).Name;
         return new Select(Provider, new Aggregate(colName, AggregateFunction.StDev)).From(tableWithSchema);
