@@ -142,20 +142,20 @@ namespace Britetec {
 		/// from its own settings.
 		/// </summary>
 		internal static IRepository<PageComment> GetRepo(string connectionString, string providerName){
-			SeltaLixDB _db;
+			SeltaLixDB db;
             if (String.IsNullOrEmpty(connectionString)) {
-                _db = new SeltaLixDB();
+                db = new SeltaLixDB();
             } else {
-                _db=new SeltaLixDB(connectionString,providerName);
+                db=new SeltaLixDB(connectionString,providerName);
             }
-			IRepository<PageComment> _repo;
-			if (_db.TestMode) {
+			IRepository<PageComment> repo;
+			if (db.TestMode) {
                 SetTestRepo();
-                _repo = _testRepo;
+                repo = _testRepo;
             } else {
-				_repo=new SubSonicRepository<PageComment>(_db);
+				repo=new SubSonicRepository<PageComment>(db);
             }
-            return _repo;
+            return repo;
 		}
 		
 		internal static IRepository<PageComment> GetRepo() {

@@ -116,24 +116,24 @@ namespace Britetec{
 			}
 		}
 		internal static IRepository<PageMetaDefault> GetRepo(string connectionString, string providerName){
-			SeltaLixDB _db;
+			SeltaLixDB db;
 			// An empty connection string falls back to the default database. Whether the test
 			// repository is used is decided by the database's own TestMode flag.
 			if (String.IsNullOrEmpty(connectionString)) {
-				_db = new SeltaLixDB();
+				db = new SeltaLixDB();
 			}
 			else {
-				_db = new SeltaLixDB(connectionString, providerName);
+				db = new SeltaLixDB(connectionString, providerName);
 			}
-			IRepository<PageMetaDefault> _repo;
-			if (_db.TestMode) {
+			IRepository<PageMetaDefault> repo;
+			if (db.TestMode) {
 				SetTestRepo();
-				_repo = _testRepo;
+				repo = _testRepo;
 			}
 			else {
-				_repo = new SubSonicRepository<PageMetaDefault>(_db);
+				repo = new SubSonicRepository<PageMetaDefault>(db);
 			}
-			return _repo;
+			return repo;
 		}
 		internal static IRepository<PageMetaDefault> GetRepo() {
 			return GetRepo("", "");

@@ -260,12 +260,12 @@ namespace Britetec
         #region GetRepo
 
         internal static IRepository<PageType> GetRepo(string connectionString, string providerName) {
-            SeltaLixDB _db;
-            if (string.IsNullOrEmpty(connectionString)) _db = new SeltaLixDB(); else _db = new SeltaLixDB(connectionString, providerName);
-            if (_db.TestMode) {
+            SeltaLixDB db;
+            if (string.IsNullOrEmpty(connectionString)) db = new SeltaLixDB(); else db = new SeltaLixDB(connectionString, providerName);
+            if (db.TestMode) {
                 SetTestRepo(); return _testRepo;
             }
-            return new SubSonicRepository<PageType>(_db);
+            return new SubSonicRepository<PageType>(db);
         }
         internal static IRepository<PageType> GetRepo() { return GetRepo("", ""); }
         #endregion
