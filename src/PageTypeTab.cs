@@ -256,15 +256,15 @@ namespace Britetec {
 		public DbCommand GetUpdateCommand() {
 			// In test mode an empty command is returned, since no SQL is generated.
 			if (TestMode) return _db.DataProvider.CreateCommand();
-			return SubSonic.Extensions.Database.ToUpdateQuery(this,_db.Provider).GetCommand().ToDbCommand();
+			return this.ToUpdateQuery(_db.Provider).GetCommand().ToDbCommand();
 		}
 		public DbCommand GetInsertCommand() {
 			if (TestMode) return _db.DataProvider.CreateCommand();
-			else return SubSonic.Extensions.Database.ToInsertQuery(this,_db.Provider).GetCommand().ToDbCommand();
+			else return this.ToInsertQuery(_db.Provider).GetCommand().ToDbCommand();
 		}
 		public DbCommand GetDeleteCommand() {
 			if (TestMode) return _db.DataProvider.CreateCommand();
-			else return SubSonic.Extensions.Database.ToDeleteQuery(this,_db.Provider).GetCommand().ToDbCommand();
+			else return this.ToDeleteQuery(_db.Provider).GetCommand().ToDbCommand();
 		}
 		public void Update() {
 			Update(_db.DataProvider);
