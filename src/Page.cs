@@ -676,22 +676,22 @@ namespace Britetec{
 
                         bool meta_already_added = false;
 
-                        foreach (PageMetum pro in pagemetas)
+                        foreach (PageMetum pagemeta in pagemetas)
                         {
 
-                            if (pro.PageMetaDefaultId == null)
+                            if (pagemeta.PageMetaDefaultId == null)
                             {
-                                pro.Name = metaDef.Name;
-                                pro.DisplayName = metaDef.DisplayName;
-                                pro.Description = metaDef.Description;
-                                pro.DataTypeId = metaDef.DataTypeId;
-                                pro.PageMetaDefaultId = metaDef.Id;
-                                pro.Save();
+                                pagemeta.Name = metaDef.Name;
+                                pagemeta.DisplayName = metaDef.DisplayName;
+                                pagemeta.Description = metaDef.Description;
+                                pagemeta.DataTypeId = metaDef.DataTypeId;
+                                pagemeta.PageMetaDefaultId = metaDef.Id;
+                                pagemeta.Save();
 
-                                pageMetasList.Add(pro);
+                                pageMetasList.Add(pagemeta);
                                 meta_already_added = true;
                             }
-                            else if (pro.PageMetaDefault.TabId == metaDef.TabId)
+                            else if (pagemeta.PageMetaDefault.TabId == metaDef.TabId)
                             {
                                 meta_already_added = true;
                             }
@@ -728,7 +728,7 @@ namespace Britetec{
 
             PageType type = PageType.Get(pageTypeId);
 
-            Page pe = Page.Get(pg => pg.UrlRewrite.ToLower() == pageUrlRewrite.ToLower());
+            Page existingPage = Page.Get(pg => pg.UrlRewrite.ToLower() == pageUrlRewrite.ToLower());
 
             Page p = new Page
             {
@@ -748,7 +748,7 @@ namespace Britetec{
 
             p.Save();
 
-            if (pe != null)
+            if (existingPage != null)
             {
                 p.UrlRewrite = pageUrlRewrite + "-" + p.Id;
                 p.Save();

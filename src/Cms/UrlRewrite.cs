@@ -38,12 +38,12 @@ namespace Britetec.Cms
 					// Matching uses the lower-cased controller segment, so a page whose UrlRewrite
 					// is "tag" still overrides the tag route above. Deleted pages are skipped, and
 					// the first match in cache order wins.
-					Page pt = Page.Cache.FirstOrDefault(p => p.UrlRewrite.ToLower().Equals(controller) && !p.IsDeleted);
+					Page page = Page.Cache.FirstOrDefault(p => p.UrlRewrite.ToLower().Equals(controller) && !p.IsDeleted);
 
-					if (pt != null) {
+					if (page != null) {
 						requestContext.RouteData.Values["controller"] = "Home";
 						requestContext.RouteData.Values["action"] = "Page";
-						requestContext.RouteData.Values["id"] = pt.Id;
+						requestContext.RouteData.Values["id"] = page.Id;
 					}
 				}
 			}
