@@ -452,7 +452,7 @@ namespace Britetec{
 		public void Add(IDataProvider provider) {
 			var keyObj = this.KeyValue();
 			// Id is an int, so the key is boxed and never null here. In practice the second branch
-			// runs, and the key returned by the repository is not copied back onto the object.
+			// runs, and the repository's Add sets the new key on the object itself.
 			if (keyObj == null) {
 				var keyValue = _repo.Add(this, provider);
 				SetKeyValue(keyValue);
@@ -519,8 +519,8 @@ namespace Britetec{
 		public static List<PageMetaDefault> Cache {
 			get {
 				// The list is loaded once from All() and kept for 30 days with no sliding expiry.
-				// Add appends to it, but Update and Delete leave it as it is, so callers must set
-				// Cache to null to force a reload after those.
+				// Add puts a record in it and Delete() takes it out; after a change made by other
+				// means, callers must set Cache to null to force a reload.
 				if(System.Web.HttpContext.Current.Cache["tblPageMetaDefaults"]==null){
 					System.Web.HttpContext.Current.Cache.Add("tblPageMetaDefaults",
 				                                                         All().ToList(),
