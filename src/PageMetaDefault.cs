@@ -222,8 +222,8 @@ namespace Britetec{
 		[System.Web.Script.Serialization.ScriptIgnore]
 		public List<PageMetum> PageMeta {
 			get {
-				// The null check skips page values that have no default assigned.
-				return PageMetum.Cache.FindAll(p => p.PageMetaDefaultId == this._Id && p.PageMetaDefaultId != null).ToList();
+				// A page value with no default has a null PageMetaDefaultId, which equals no Id.
+				return PageMetum.Cache.FindAll(p => p.PageMetaDefaultId == this._Id).ToList();
 			}
 		}
 		#endregion
@@ -233,14 +233,14 @@ namespace Britetec{
 		public List<PageType> PageTypes {
 			get {
 				// A null PageTypeId matches nothing, so the list is empty.
-				return PageType.Cache.FindAll(p => p.Id == this._PageTypeId && this._PageTypeId != null).ToList();
+				return PageType.Cache.FindAll(p => p.Id == this._PageTypeId).ToList();
 			}
 		}
 		
 		[System.Web.Script.Serialization.ScriptIgnore]
 		public List<PageTypeTab> PageTypeTabs {
 			get {
-				return PageTypeTab.Cache.FindAll(p => p.Id == this._TabId && this._TabId != null).ToList();
+				return PageTypeTab.Cache.FindAll(p => p.Id == this._TabId).ToList();
 			}
 		}
 		
@@ -495,8 +495,8 @@ namespace Britetec{
 		}
 		public void Load(IDataReader rdr, bool closeReader) {
 			// Only the first row is read. If there is no row, the record is marked not loaded and
-			// keeps its new state. If mapping fails, the loaded flag is cleared and the reader closed
-			// as for a read before the exception is passed on.
+			// keeps its new state. If mapping fails, the loaded flag is cleared, and the reader is
+			// disposed when closeReader asks for it, before the exception is passed on.
 			if (rdr.Read()) {
 				try {
 					rdr.Load<PageMetaDefault>(this);
